@@ -1398,7 +1398,7 @@ public class Contr : MonoBehaviour
 		{
 			player2Mat.material = matPlayer[0];
 			playerContr[2].color_N = 0;
-			matPlay2 = rndCol[0];
+			matPlay2 = 0;
 		}
 		StartCoroutine(DelayColliders());
 	}

@@ -26,12 +26,12 @@ public class Sound_Game : MonoBehaviour
 			as2.mute = true;
 			as3.mute = true;
 			img_redStrip.enabled = true;
+			clickN = 1;
 		}
 	}
 
 	/// <summary>
-	/// clickN starts at 0 on every load, so the first click always mutes, even if sound was already
-	/// muted from prefs.
+	/// Odd counts mute and even counts unmute; Start leaves clickN matching the saved state.
 	/// </summary>
 	public void Click()
 	{

@@ -19,11 +19,12 @@ public class Sound_Menu : MonoBehaviour
 		{
 			as0.mute = true;
 			img_redStrip.enabled = true;
+			clickN = 1;
 		}
 	}
 
 	/// <summary>
-	/// The counter is per instance and not restored from prefs, so the first click always mutes.
+	/// Odd counts mute and even counts unmute; Start leaves clickN matching the saved state.
 	/// </summary>
 	public void Click()
 	{
