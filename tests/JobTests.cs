@@ -247,9 +247,7 @@ public class JobTests : Play
 	[Fact]
 	public void BestOffMakesTheScoreTheBest()
 	{
-		PlayerPrefs.SetInt("Score_Best", 9);
-		SceneManager.LoadScene("Game");
-		Engine.Frame();
+		Load("Game", ("Score_Best", 9));
 		PlayLevel();
 		Assert.Equal("9", Get<Text>("Best Score").text);
 		Do("click", $"Best Off");

@@ -14,10 +14,14 @@ public abstract class Play
 		Scenes.Register();
 	}
 
-	// A fresh scene and empty PlayerPrefs.
-	protected static void Load(string scene)
+	// A fresh scene and PlayerPrefs that hold only what is given.
+	protected static void Load(string scene, params (string key, int value)[] saved)
 	{
 		Engine.Reset();
+		foreach ((string key, int value) in saved)
+		{
+			PlayerPrefs.SetInt(key, value);
+		}
 		SceneManager.LoadScene(scene);
 		Engine.Frame();
 	}

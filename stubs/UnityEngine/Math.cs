@@ -103,9 +103,9 @@ namespace UnityEngine
 			get
 			{
 				Vector3 right = this * new Vector3(1, 0, 0), up = this * Vector3.up, forward = this * new Vector3(0, 0, 1);
-				double sinX = Math.Max(-1, Math.Min(1, -forward.y)), ex, ey, ez;
-				ex = Math.Asin(sinX);
-				if (Math.Abs(sinX) < 0.99999)
+				double cosX = Math.Sqrt(forward.x * forward.x + forward.z * forward.z), ey, ez;
+				double ex = Math.Atan2(-forward.y, cosX);
+				if (cosX > 1e-5)
 				{
 					ey = Math.Atan2(forward.x, forward.z);
 					ez = Math.Atan2(right.y, up.y);
