@@ -106,7 +106,5 @@ namespace UnityEngine
 		public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && (bool)v; }
 
 		public void SetInteger(string name, int value) { parameters[name] = value; }
-
-		public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) ? (int)v : 0; }
 	}
 }
