@@ -150,7 +150,7 @@ public class JobTests : Play
 		Wait(2.1f);
 		Vector3 top = Falling.position;
 		Do("click", $"New Game");
-		Assert.True(Get<ParticleSystem>("Explosion").isPlaying || Get<AudioSource>("Glass").isPlaying);
+		Assert.True(Get<ParticleSystem>("Explosion").isPlaying && Get<AudioSource>("Glass").isPlaying);
 		Assert.Equal(top, Find("Explosion").transform.position);
 		Assert.Equal("Glass", Get<AudioSource>("Glass").playing.name);
 		Wait(1.35f);
@@ -177,8 +177,7 @@ public class JobTests : Play
 		Transform second = Block(2);
 		Pick(Falling);
 		Assert.False(second.gameObject.activeSelf);
-		Until(() => Contr.stopTop);
-		Until(() => !Contr.stopTop && !Contr._scoreAdd);
+		NextLevel();
 		Transform main = Falling, bottom = main == Block(0) ? Block(1) : Block(0);
 		Assert.True(second.gameObject.activeSelf);
 		Until(() => Contr.stopTop);

@@ -95,11 +95,16 @@ public abstract class Play
 		Do("click", $"{block.name}");
 	}
 
-	// Picks the falling block and waits for it to land and the next level to start.
+	// Waits for the picked block to land and the next level to start.
+	protected static void NextLevel()
+	{
+		Until(() => Contr.stopTop);
+		Until(() => !Contr.stopTop && !Contr._scoreAdd);
+	}
+
 	protected static void PlayLevel()
 	{
 		Pick(Falling);
-		Until(() => Contr.stopTop);
-		Until(() => !Contr.stopTop && !Contr._scoreAdd);
+		NextLevel();
 	}
 }
