@@ -649,11 +649,10 @@ public class Contr : MonoBehaviour
 
 	private void StartRndRot()
 	{
-		// The same random angle is used for both X and Y. The second draw is not used.
 		int x = Random.Range(-180, 180);
 		rndStartRot.x = x;
-		rndStartRot.y = x;
 		x = Random.Range(-180, 180);
+		rndStartRot.y = x;
 	}
 
 	private void RotSmooth()

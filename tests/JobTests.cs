@@ -108,9 +108,11 @@ public class JobTests : Play
 	[Fact]
 	public void AFitScoresTheSideAndBuildsTheNextBlockUnderTheCamera()
 	{
+		Random.InitState(1);
 		Load("Game");
 		Wait(2.1f);
 		Transform block = Falling;
+		Assert.NotEqual(block.rotation.eulerAngles.x, block.rotation.eulerAngles.y);
 		Undo(block);
 		Do("click", $"{block.name}");
 		Until(() => Get<Text>("Score Add").text == "+2");
