@@ -80,7 +80,7 @@ public abstract class Play
 		float x = turned.x, y = turned.y;
 		if (Math.Abs(turned.z - 180) < 1)
 		{
-			x = 180 - x;
+			x = 540 - x;
 			y += 180;
 		}
 		Do("drag", $"{4 * y} 0");
