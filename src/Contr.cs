@@ -712,6 +712,10 @@ public class Contr : MonoBehaviour
 				{
 					tagClick = hit.transform.tag;
 				}
+				else
+				{
+					tagClick = null;
+				}
 			}
 			else
 			{
@@ -741,11 +745,11 @@ public class Contr : MonoBehaviour
 			{
 				touchUp = Input.mousePosition;
 			}
-			if (touchUp == touchDown)
+			if (touchUp == touchDown && tagClick != null)
 			{
 				// Only a release at the same point where the press began counts as a click.
-				// tagClick comes from the last raycast against layer 9 and must already have been
-				// set, or FindGameObjectWithTag fails.
+				// tagClick comes from the last raycast against layer 9, and is null when it missed,
+				// so a release over empty space clicks no block.
 				playerClick = GameObject.FindGameObjectWithTag(tagClick).transform;
 				if (topPlayer.tag == tagClick)
 				{

@@ -123,6 +123,11 @@ public class JobTests : Play
 		Until(() => !Contr.stopTop);
 		Assert.NotSame(block, Falling);
 		Assert.True(Find("Main Camera").transform.position.y > 20);
+		// A click on empty space is no click on the block picked before.
+		Do("click", $"100 400");
+		Until(() => Contr.stopTop);
+		Engine.Frame();
+		Assert.True(Get<Text>("Level Failed").enabled);
 		Do("key", $"Escape");
 		Assert.True(Engine.quitRequested);
 	}
