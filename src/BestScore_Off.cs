@@ -18,13 +18,12 @@ public class BestScore_Off : MonoBehaviour {
 
 	public void BestOff () {
 
-		// Makes the current score the best score, so the slider ratio below is 1 unless the best
-		// is zero.
+		// Makes the current score the best score, so the slider ratio below is 1.
 		contr.scoreN_Best = contr.scoreN;
 		txt_BestScore.text = contr.scoreN_Best.ToString ();
 
-		// With scoreN_Best zero the float division gives NaN rather than an exception.
-		sld_Score.value = contr.scoreN * 1f / contr.scoreN_Best;
+		// With scoreN_Best zero the ratio is taken as 1, not the NaN of 0 / 0.
+		sld_Score.value = contr.scoreN_Best == 0 ? 1 : contr.scoreN * 1f / contr.scoreN_Best;
 		sld_Score.maxValue = sld_Score.value;
 		slider_Score.Score ();
 

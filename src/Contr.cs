@@ -771,10 +771,9 @@ public class Contr : MonoBehaviour
 
 	private void AroundAngle_SpeedUp()
 	{
-		// Each Euler axis is snapped to the nearest multiple of 90. An angle of exactly 0 matches
-		// no band and keeps the previous roundDelta value, while values over 315 snap to 360,
+		// Each Euler axis is snapped to the nearest multiple of 90. Values over 315 snap to 360,
 		// which is the same as 0.
-		if (topPlayer.localEulerAngles.x > 0 && topPlayer.localEulerAngles.x <= 45)
+		if (topPlayer.localEulerAngles.x >= 0 && topPlayer.localEulerAngles.x <= 45)
 		{
 			roundDelta.x = 0;
 		}
@@ -795,7 +794,7 @@ public class Contr : MonoBehaviour
 			roundDelta.x = 360;
 		}
 		aroundX = true;
-		if (topPlayer.localEulerAngles.y > 0 && topPlayer.localEulerAngles.y <= 45)
+		if (topPlayer.localEulerAngles.y >= 0 && topPlayer.localEulerAngles.y <= 45)
 		{
 			roundDelta.y = 0;
 		}
@@ -816,7 +815,7 @@ public class Contr : MonoBehaviour
 			roundDelta.y = 360;
 		}
 		aroundY = true;
-		if (topPlayer.localEulerAngles.z > 0 && topPlayer.localEulerAngles.z <= 45)
+		if (topPlayer.localEulerAngles.z >= 0 && topPlayer.localEulerAngles.z <= 45)
 		{
 			roundDelta.z = 0;
 		}
@@ -843,7 +842,7 @@ public class Contr : MonoBehaviour
 
 	private void AroundAngle_SpeedUp_2()
 	{
-		if (player[2].localEulerAngles.x > 0 && player[2].localEulerAngles.x <= 45)
+		if (player[2].localEulerAngles.x >= 0 && player[2].localEulerAngles.x <= 45)
 		{
 			roundDelta.x = 0;
 		}
@@ -864,7 +863,7 @@ public class Contr : MonoBehaviour
 			roundDelta.x = 360;
 		}
 		aroundX = true;
-		if (player[2].localEulerAngles.y > 0 && player[2].localEulerAngles.y <= 45)
+		if (player[2].localEulerAngles.y >= 0 && player[2].localEulerAngles.y <= 45)
 		{
 			roundDelta.y = 0;
 		}
@@ -885,7 +884,7 @@ public class Contr : MonoBehaviour
 			roundDelta.y = 360;
 		}
 		aroundY = true;
-		if (player[2].localEulerAngles.z > 0 && player[2].localEulerAngles.z <= 45)
+		if (player[2].localEulerAngles.z >= 0 && player[2].localEulerAngles.z <= 45)
 		{
 			roundDelta.z = 0;
 		}

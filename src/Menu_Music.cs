@@ -21,8 +21,11 @@ public class Menu_Music : MonoBehaviour
 	IEnumerator DelayMusic_Menu()
 	{
 		yield return new WaitForSeconds(1.0f);
-		menuMusic.clip = menu_Music;
-		menuMusic.Play();
+		if (!menuMusic.isPlaying)
+		{
+			menuMusic.clip = menu_Music;
+			menuMusic.Play();
+		}
 		btnNewGame_Anim.SetBool("NewGame", true);
 		btnBestOff_Anim.SetBool("Best_Off", false); 
 
@@ -59,7 +62,7 @@ public class Menu_Music : MonoBehaviour
 		// coroutine starts over.
 		yield return new WaitForSeconds(4);
 		btnNewGame_Anim.SetBool("NewGame", false);
-		// Restarting replays the menu clip from the beginning each cycle.
+		// Restarting cycles the highlight again; the music already playing goes on.
 		StartCoroutine(DelayMusic_Menu());
 	}
 }
