@@ -41,7 +41,7 @@ public class Tut : MonoBehaviour
 			{
 				playerPos.y = -5f;
 			}
-			player[i] = Instantiate(_player, playerPos, Quaternion.identity) as Transform;
+			player[i] = Instantiate(_player, playerPos, Quaternion.identity);
 			player[i].name = "Player " + i.ToString();
 			player[i].GetComponent<Animator>().enabled = false;
 			player[i].localScale = new Vector3(4, 4, 4);
@@ -82,7 +82,7 @@ public class Tut : MonoBehaviour
 					{
 						// i-1.5 centres columns 0 to 3 at -1.5 to 1.5; the heights -2.5, 2.5 and
 						// 7.5 put layers 2.5 units from each piece centre at -5 and 5.
-						bits_Down[i, j] = Instantiate(_bit, new Vector3(i-1.5f, -2.5f, j+8.5f) , Quaternion.identity) as Transform;
+						bits_Down[i, j] = Instantiate(_bit, new Vector3(i-1.5f, -2.5f, j+8.5f) , Quaternion.identity);
 						bits_Down[i, j].name = "down " + i.ToString() + " " + j.ToString();
 						bitMeshRend_Down[i, j] = bits_Down[i, j].GetComponent<MeshRenderer>();
 						// Parenting bits to their piece makes them move and rotate with it.
@@ -90,10 +90,10 @@ public class Tut : MonoBehaviour
 					}
 					else
 					{
-						bits_Top0[i, j] = Instantiate(_bit, new Vector3(i-1.5f, 2.5f, j+8.5f) , Quaternion.identity) as Transform;
+						bits_Top0[i, j] = Instantiate(_bit, new Vector3(i-1.5f, 2.5f, j+8.5f) , Quaternion.identity);
 						bits_Top0[i, j].name = "top 0 " + i.ToString() + " " + j.ToString();
 						bitMeshRend_Top0[i, j] = bits_Top0[i, j].GetComponent<MeshRenderer>();
-						bitMeshRend_Top0[i, j].GetComponent<MeshRenderer>().material = matBit0;
+						bitMeshRend_Top0[i, j].material = matBit0;
 						bits_Top0[i, j].parent = player[0];
 					}
 				}
@@ -108,10 +108,10 @@ public class Tut : MonoBehaviour
 					rndBit = Random.Range(0, 2);
 					if(rndBit == 1)
 					{
-						bits_Top1[i, j] = Instantiate(_bit, new Vector3(i-1.5f, 7.5f, j+8.5f) , Quaternion.identity) as Transform;
+						bits_Top1[i, j] = Instantiate(_bit, new Vector3(i-1.5f, 7.5f, j+8.5f) , Quaternion.identity);
 						bits_Top1[i, j].name = "top 1 " + i.ToString() + " " + j.ToString();
 						bitMeshRend_Top1[i, j] = bits_Top1[i, j].GetComponent<MeshRenderer>();
-						bitMeshRend_Top1[i, j].GetComponent<MeshRenderer>().material = matBit1;
+						bitMeshRend_Top1[i, j].material = matBit1;
 						bits_Top1[i, j].parent = player[0];
 					}
 				}
