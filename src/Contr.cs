@@ -649,10 +649,8 @@ public class Contr : MonoBehaviour
 
 	private void StartRndRot()
 	{
-		int x = Random.Range(-180, 180);
-		rndStartRot.x = x;
-		x = Random.Range(-180, 180);
-		rndStartRot.y = x;
+		rndStartRot.x = Random.Range(-180, 180);
+		rndStartRot.y = Random.Range(-180, 180);
 	}
 
 	private void RotSmooth()

@@ -19,7 +19,7 @@ public class NewGame : MonoBehaviour
 	private ParticleSystemRenderer rend;
 	private Vector3 vectExplos2;
 	public bool topPlayerIs;
-	int best0, best1, best2, best_Last;
+	int best0, best1, best2;
 
 	void Start()
 	{
@@ -108,10 +108,9 @@ public class NewGame : MonoBehaviour
 		best0 = PlayerPrefs.GetInt("Best0");
 		best1 = PlayerPrefs.GetInt("Best1");
 		best2 = PlayerPrefs.GetInt("Best2");
-		best_Last = contr.scoreN;
 		best2 = best1; 
 		best1 = best0; 
-		best0 = best_Last;
+		best0 = contr.scoreN;
 		PlayerPrefs.SetInt("Best0", best0);
 		PlayerPrefs.SetInt("Best1", best1);
 		PlayerPrefs.SetInt("Best2", best2);
