@@ -4,7 +4,7 @@ public class Btn_Pause : MonoBehaviour {
 
 	public GameObject GO_Pause;
 	public GameObject GO_Play;
-	int n;
+	int clickN;
 	Contr contr;
 	public Sound_Game soundGame;
 
@@ -16,7 +16,7 @@ public class Btn_Pause : MonoBehaviour {
 			GO_Pause.SetActive (true);
 			GO_Play.SetActive (false);
 		} else {
-			n = 1;
+			clickN = 1;
 			GO_Pause.SetActive (false);
 			GO_Play.SetActive (true);
 			contr.speedTop = 0f;
@@ -26,11 +26,11 @@ public class Btn_Pause : MonoBehaviour {
 	}
 
 	public void Btn_Pause_Click (){
-		// Odd counts mean paused and even counts mean playing, so n starts at 1 when the game
+		// Odd counts mean paused and even counts mean playing, so clickN starts at 1 when the game
 		// starts paused.
-		n++;
+		clickN++;
 
-		if (n % 2 == 1) {
+		if (clickN % 2 == 1) {
 			GO_Pause.SetActive (false);
 			GO_Play.SetActive (true);
 
