@@ -291,80 +291,80 @@ public class Contr : MonoBehaviour
 		}
 		bits_Top0 = new Transform[4, 4];
 		bitMeshRend_Top0 = new MeshRenderer[4, 4];
-		for (int x = 0; x < 4; x++)
+		for (int y = 0; y < 4; y++)
 		{
-			for (int y = 0; y < 4; y++)
+			for (int z = 0; z < 4; z++)
 			{
-				bits_Top0[x, y] = Instantiate(_bit, new Vector3(x + 10, 0, y + 6), Quaternion.identity);
-				bits_Top0[x, y].name = "top 0 " + x + " " + y;
-				bits_Top0[x, y].gameObject.SetActive(false);
-				bitMeshRend_Top0[x, y] = bits_Top0[x, y].GetComponent<MeshRenderer>();
-				bits_Top0[x, y].parent = bits;
+				bits_Top0[y, z] = Instantiate(_bit, new Vector3(y + 10, 0, z + 6), Quaternion.identity);
+				bits_Top0[y, z].name = "top 0 " + y + " " + z;
+				bits_Top0[y, z].gameObject.SetActive(false);
+				bitMeshRend_Top0[y, z] = bits_Top0[y, z].GetComponent<MeshRenderer>();
+				bits_Top0[y, z].parent = bits;
 			}
 		}
 		bits_Top1 = new Transform[4, 4];
 		bitMeshRend_Top1 = new MeshRenderer[4, 4];
-		for (int z = 0; z < 4; z++)
+		for (int y = 0; y < 4; y++)
 		{
-			for (int a = 0; a < 4; a++)
+			for (int z = 0; z < 4; z++)
 			{
-				bits_Top1[z, a] = Instantiate(_bit, new Vector3(z + 10, 0, a + 6), Quaternion.identity);
-				bits_Top1[z, a].name = "top 1 " + z + " " + a;
-				bits_Top1[z, a].gameObject.SetActive(false);
-				bitMeshRend_Top1[z, a] = bits_Top1[z, a].GetComponent<MeshRenderer>();
-				bits_Top1[z, a].parent = bits;
+				bits_Top1[y, z] = Instantiate(_bit, new Vector3(y + 10, 0, z + 6), Quaternion.identity);
+				bits_Top1[y, z].name = "top 1 " + y + " " + z;
+				bits_Top1[y, z].gameObject.SetActive(false);
+				bitMeshRend_Top1[y, z] = bits_Top1[y, z].GetComponent<MeshRenderer>();
+				bits_Top1[y, z].parent = bits;
 			}
 		}
 		bits_Right = new Transform[4, 4];
 		bitMeshRend_Right = new MeshRenderer[4, 4];
-		for (int b = 0; b < 4; b++)
+		for (int y = 0; y < 4; y++)
 		{
-			for (int c = 0; c < 4; c++)
+			for (int z = 0; z < 4; z++)
 			{
-				bits_Right[b, c] = Instantiate(_bit, new Vector3(b + 10, 0, c + 6), Quaternion.identity);
-				bits_Right[b, c].name = "right " + b + " " + c;
-				bits_Right[b, c].gameObject.SetActive(false);
-				bitMeshRend_Right[b, c] = bits_Right[b, c].GetComponent<MeshRenderer>();
-				bits_Right[b, c].parent = bits;
+				bits_Right[y, z] = Instantiate(_bit, new Vector3(y + 10, 0, z + 6), Quaternion.identity);
+				bits_Right[y, z].name = "right " + y + " " + z;
+				bits_Right[y, z].gameObject.SetActive(false);
+				bitMeshRend_Right[y, z] = bits_Right[y, z].GetComponent<MeshRenderer>();
+				bits_Right[y, z].parent = bits;
 			}
 		}
 		bits_Left = new Transform[4, 4];
 		bitMeshRend_Left = new MeshRenderer[4, 4];
-		for (int b = 0; b < 4; b++)
+		for (int y = 0; y < 4; y++)
 		{
-			for (int c = 0; c < 4; c++)
+			for (int z = 0; z < 4; z++)
 			{
-				bits_Left[b, c] = Instantiate(_bit, new Vector3(b + 10, 0, c + 6), Quaternion.identity);
-				bits_Left[b, c].name = "left " + b + " " + c;
-				bits_Left[b, c].gameObject.SetActive(false);
-				bitMeshRend_Left[b, c] = bits_Left[b, c].GetComponent<MeshRenderer>();
-				bits_Left[b, c].parent = bits;
+				bits_Left[y, z] = Instantiate(_bit, new Vector3(y + 10, 0, z + 6), Quaternion.identity);
+				bits_Left[y, z].name = "left " + y + " " + z;
+				bits_Left[y, z].gameObject.SetActive(false);
+				bitMeshRend_Left[y, z] = bits_Left[y, z].GetComponent<MeshRenderer>();
+				bits_Left[y, z].parent = bits;
 			}
 		}
 		bits_Face = new Transform[4, 4];
 		bitMeshRend_Face = new MeshRenderer[4, 4];
-		for (int d = 0; d < 4; d++)
+		for (int y = 0; y < 4; y++)
 		{
-			for (int f = 0; f < 4; f++)
+			for (int z = 0; z < 4; z++)
 			{
-				bits_Face[d, f] = Instantiate(_bit, new Vector3(d + 10, 0, f + 6), Quaternion.identity);
-				bits_Face[d, f].name = "face" + d + " " + f;
-				bits_Face[d, f].gameObject.SetActive(false);
-				bitMeshRend_Face[d, f] = bits_Face[d, f].GetComponent<MeshRenderer>();
-				bits_Face[d, f].parent = bits;
+				bits_Face[y, z] = Instantiate(_bit, new Vector3(y + 10, 0, z + 6), Quaternion.identity);
+				bits_Face[y, z].name = "face" + y + " " + z;
+				bits_Face[y, z].gameObject.SetActive(false);
+				bitMeshRend_Face[y, z] = bits_Face[y, z].GetComponent<MeshRenderer>();
+				bits_Face[y, z].parent = bits;
 			}
 		}
 		bits_Out = new Transform[4, 4];
 		bitMeshRend_Out = new MeshRenderer[4, 4];
-		for (int d = 0; d < 4; d++)
+		for (int y = 0; y < 4; y++)
 		{
-			for (int f = 0; f < 4; f++)
+			for (int z = 0; z < 4; z++)
 			{
-				bits_Out[d, f] = Instantiate(_bit, new Vector3(d + 10, 0, f + 6), Quaternion.identity);
-				bits_Out[d, f].name = "out" + d + " " + f;
-				bits_Out[d, f].gameObject.SetActive(false);
-				bitMeshRend_Out[d, f] = bits_Out[d, f].GetComponent<MeshRenderer>();
-				bits_Out[d, f].parent = bits;
+				bits_Out[y, z] = Instantiate(_bit, new Vector3(y + 10, 0, z + 6), Quaternion.identity);
+				bits_Out[y, z].name = "out" + y + " " + z;
+				bits_Out[y, z].gameObject.SetActive(false);
+				bitMeshRend_Out[y, z] = bits_Out[y, z].GetComponent<MeshRenderer>();
+				bits_Out[y, z].parent = bits;
 			}
 		}
 	}
@@ -386,67 +386,67 @@ public class Contr : MonoBehaviour
 		}
 		bits_Top2 = new Transform[4, 4];
 		bitMeshRend_Top2 = new MeshRenderer[4, 4];
-		for (int x = 0; x < 4; x++)
+		for (int y = 0; y < 4; y++)
 		{
-			for (int y = 0; y < 4; y++)
+			for (int z = 0; z < 4; z++)
 			{
-				bits_Top2[x, y] = Instantiate(_bit, new Vector3(x + 10, 0, y + 6), Quaternion.identity);
-				bits_Top2[x, y].name = "top 2 " + x + " " + y;
-				bits_Top2[x, y].gameObject.SetActive(false);
-				bitMeshRend_Top2[x, y] = bits_Top2[x, y].GetComponent<MeshRenderer>();
-				bits_Top2[x, y].parent = bits;
+				bits_Top2[y, z] = Instantiate(_bit, new Vector3(y + 10, 0, z + 6), Quaternion.identity);
+				bits_Top2[y, z].name = "top 2 " + y + " " + z;
+				bits_Top2[y, z].gameObject.SetActive(false);
+				bitMeshRend_Top2[y, z] = bits_Top2[y, z].GetComponent<MeshRenderer>();
+				bits_Top2[y, z].parent = bits;
 			}
 		}
 		bits_Right2 = new Transform[4, 4];
 		bitMeshRend_Right2 = new MeshRenderer[4, 4];
-		for (int z = 0; z < 4; z++)
+		for (int y = 0; y < 4; y++)
 		{
-			for (int a = 0; a < 4; a++)
+			for (int z = 0; z < 4; z++)
 			{
-				bits_Right2[z, a] = Instantiate(_bit, new Vector3(z + 10, 0, a + 6), Quaternion.identity);
-				bits_Right2[z, a].name = "right 2 " + z + " " + a;
-				bits_Right2[z, a].gameObject.SetActive(false);
-				bitMeshRend_Right2[z, a] = bits_Right2[z, a].GetComponent<MeshRenderer>();
-				bits_Right2[z, a].parent = bits;
+				bits_Right2[y, z] = Instantiate(_bit, new Vector3(y + 10, 0, z + 6), Quaternion.identity);
+				bits_Right2[y, z].name = "right 2 " + y + " " + z;
+				bits_Right2[y, z].gameObject.SetActive(false);
+				bitMeshRend_Right2[y, z] = bits_Right2[y, z].GetComponent<MeshRenderer>();
+				bits_Right2[y, z].parent = bits;
 			}
 		}
 		bits_Left2 = new Transform[4, 4];
 		bitMeshRend_Left2 = new MeshRenderer[4, 4];
-		for (int b = 0; b < 4; b++)
+		for (int y = 0; y < 4; y++)
 		{
-			for (int c = 0; c < 4; c++)
+			for (int z = 0; z < 4; z++)
 			{
-				bits_Left2[b, c] = Instantiate(_bit, new Vector3(b + 10, 0, c + 6), Quaternion.identity);
-				bits_Left2[b, c].name = "left 2 " + b + " " + c;
-				bits_Left2[b, c].gameObject.SetActive(false);
-				bitMeshRend_Left2[b, c] = bits_Left2[b, c].GetComponent<MeshRenderer>();
-				bits_Left2[b, c].parent = bits;
+				bits_Left2[y, z] = Instantiate(_bit, new Vector3(y + 10, 0, z + 6), Quaternion.identity);
+				bits_Left2[y, z].name = "left 2 " + y + " " + z;
+				bits_Left2[y, z].gameObject.SetActive(false);
+				bitMeshRend_Left2[y, z] = bits_Left2[y, z].GetComponent<MeshRenderer>();
+				bits_Left2[y, z].parent = bits;
 			}
 		}
 		bits_Face2 = new Transform[4, 4];
 		bitMeshRend_Face2 = new MeshRenderer[4, 4];
-		for (int d = 0; d < 4; d++)
+		for (int y = 0; y < 4; y++)
 		{
-			for (int f = 0; f < 4; f++)
+			for (int z = 0; z < 4; z++)
 			{
-				bits_Face2[d, f] = Instantiate(_bit, new Vector3(d + 10, 0, f + 6), Quaternion.identity);
-				bits_Face2[d, f].name = "face 2 " + d + " " + f;
-				bits_Face2[d, f].gameObject.SetActive(false);
-				bitMeshRend_Face2[d, f] = bits_Face2[d, f].GetComponent<MeshRenderer>();
-				bits_Face2[d, f].parent = bits;
+				bits_Face2[y, z] = Instantiate(_bit, new Vector3(y + 10, 0, z + 6), Quaternion.identity);
+				bits_Face2[y, z].name = "face 2 " + y + " " + z;
+				bits_Face2[y, z].gameObject.SetActive(false);
+				bitMeshRend_Face2[y, z] = bits_Face2[y, z].GetComponent<MeshRenderer>();
+				bits_Face2[y, z].parent = bits;
 			}
 		}
 		bits_Out2 = new Transform[4, 4];
 		bitMeshRend_Out2 = new MeshRenderer[4, 4];
-		for (int d = 0; d < 4; d++)
+		for (int y = 0; y < 4; y++)
 		{
-			for (int f = 0; f < 4; f++)
+			for (int z = 0; z < 4; z++)
 			{
-				bits_Out2[d, f] = Instantiate(_bit, new Vector3(d + 10, 0, f + 6), Quaternion.identity);
-				bits_Out2[d, f].name = "out 2 " + d + " " + f;
-				bits_Out2[d, f].gameObject.SetActive(false);
-				bitMeshRend_Out2[d, f] = bits_Out2[d, f].GetComponent<MeshRenderer>();
-				bits_Out2[d, f].parent = bits;
+				bits_Out2[y, z] = Instantiate(_bit, new Vector3(y + 10, 0, z + 6), Quaternion.identity);
+				bits_Out2[y, z].name = "out 2 " + y + " " + z;
+				bits_Out2[y, z].gameObject.SetActive(false);
+				bitMeshRend_Out2[y, z] = bits_Out2[y, z].GetComponent<MeshRenderer>();
+				bits_Out2[y, z].parent = bits;
 			}
 		}
 	}
