@@ -517,21 +517,19 @@ public class Contr : MonoBehaviour
 			// on.
 			if (distPlayers > 5.5f && distPlayers < 10.8f || !playerClick)
 			{
-			{
-					StartCoroutine(DelayShowFail());
-					audioSource.volume = 1.25f;
-					if (!showBottom)
-					{
+				StartCoroutine(DelayShowFail());
+				audioSource.volume = 1.25f;
+				if (!showBottom)
+				{
 					ps0.Play();
 					ps1.Play();
 					StartCoroutine(SoundFail());
-					}
-					levelFailed.enabled = true;
+				}
+				levelFailed.enabled = true;
 				if (!camUpBan)
 				{
 					imgNewGame.enabled = true;
 					btnNewGame.enabled = true;
-				}
 				}
 			}
 			else
