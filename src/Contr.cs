@@ -15,7 +15,7 @@ public class Contr : MonoBehaviour
 	public float speedTop = 0.3f;
 	public bool camFollow, stopTop, _scoreAdd, failed, camUpBan;
 	private int rndBitMat, rndPlayerMat, camPosYAdd, level_N, camMove_N = 1, levelCount = 1;
-	private int side, sideN, sideN_2, sideN_Temp, childs, childs2;
+	private int side, sideN, sideN_2, sideN_Temp;
 	// PLAYERS
 	public Transform playerBase, bits, topPlayer, bottomPlayer;
 	private Transform topPlayer_Temp;
@@ -1417,7 +1417,6 @@ public class Contr : MonoBehaviour
 	private void CleanTop(Transform top)
 	{
 		animScore.SetBool("ScoreFlash", false);
-		childs = top.childCount;
 		if (top == player[0])
 		{
 			playerContr[0].collOn = false;
@@ -1428,13 +1427,12 @@ public class Contr : MonoBehaviour
 		}
 		// This iterates backwards over the children, though they are only deactivated and not
 		// removed.
-		for (int d = childs - 1; d >= 0; d--)
+		for (int d = top.childCount - 1; d >= 0; d--)
 		{
 			top.GetChild(d).gameObject.SetActive(false);
 		}
-		childs2 = player[2].childCount;
 		playerContr[2].collOn = false;
-		for (int d = childs2 - 1; d >= 0; d--)
+		for (int d = player[2].childCount - 1; d >= 0; d--)
 		{
 			player[2].GetChild(d).gameObject.SetActive(false);
 		}
