@@ -127,7 +127,7 @@ public class Tut : MonoBehaviour
 	{
 		if (Input.GetKeyDown(KeyCode.Escape))
 		{
-			PlayerPrefs.SetInt("Pause", 0)	;
+			PlayerPrefs.SetInt("Pause", 0);
 			Application.Quit();
 		}
 		if(rot0)
