@@ -18,12 +18,12 @@ public class BestScore_Off : MonoBehaviour {
 
 	public void BestOff () {
 
-		// Makes the current score the best score, so the slider ratio below is 1.
+		// Makes the current score the best score, so the slider ratio below is 1, also for a
+		// score of 0.
 		contr.scoreN_Best = contr.scoreN;
 		txt_BestScore.text = contr.scoreN_Best.ToString ();
 
-		// With scoreN_Best zero the ratio is taken as 1, not the NaN of 0 / 0.
-		sld_Score.value = contr.scoreN_Best == 0 ? 1 : contr.scoreN * 1f / contr.scoreN_Best;
+		sld_Score.value = 1;
 		sld_Score.maxValue = sld_Score.value;
 		slider_Score.Score ();
 
